@@ -94,14 +94,14 @@ public class MapManager : MonoBehaviour
     }
 
     /// <summary>
-    /// The first call picks a random map and keeps it; the value saved under KeySelectedMapIndex is
-    /// never read here.
+    /// The first call reads the map saved under KeySelectedMapIndex, map 0 when none is saved, and
+    /// keeps it.
     /// </summary>
     public int GetSelectedMapIndex()
     {
         if (mapIndex == -1)
         {
-            return mapIndex = UnityEngine.Random.Range(0, maps.Length);
+            return mapIndex = PlayerPrefs.GetInt(KeySelectedMapIndex, 0);
         }
 
         return mapIndex;
