@@ -489,7 +489,7 @@ namespace UnityEngine
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
         internal static bool loading;
 
-        public static int frameCount { get; private set; }
+        internal static int frameCount { get; private set; }
 
         internal static double time
         {
