@@ -678,8 +678,6 @@ namespace UnityEngine.SceneManagement
                 Engine.Remove(root);
             }
 
-            Engine.starts.Clear();
-            Engine.coroutines.Clear();
             Engine.loading = true;
             builders[index]();
             Engine.loading = false;
