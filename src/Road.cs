@@ -478,9 +478,7 @@ public class Road : MonoBehaviour
 
     public IEnumerator FirstTracking()
     {
-        // Overwritten on the next line; the tip starts at the last point.
-        int i = (tracks.Count - 1) / 80 * 80;
-        i = tracks.Count - 1;
+        int i = tracks.Count - 1;
         // The tip starts at the road's end and runs back to its start.
         GameObject trackTipParticle = Instantiate(trackParticlePref,
             new Vector3(tracks[i].x, -0.2f, tracks[i].z), trackParticlePref.transform.rotation);
