@@ -516,10 +516,10 @@ public class Road : MonoBehaviour
     private void DrawCurve(Vector3 beginPoint, Vector3 anglePoint, Vector3 endPoint)
     {
         // 180 points per curve, with t running 0 to 1 inclusive.
-        int itterations = 180; //반복횟수
-        for (int i = 0; i < itterations; i++)
+        int iterations = 180; //반복횟수
+        for (int i = 0; i < iterations; i++)
         {
-            float t = i / (itterations - 1f);
+            float t = i / (iterations - 1f);
             // Quadratic Bezier: at t 0.5 the point is a quarter begin, half corner, quarter end.
             Vector3 pixel = ((1f - t) * (1f - t)) * beginPoint + 2f * (1f - t) * t * anglePoint +
                             t * t * endPoint; //pixel에 저장
