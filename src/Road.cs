@@ -373,12 +373,12 @@ public class Road : MonoBehaviour
     {
         var currentPosition = new Vector3(10, -0.5f, 8.5f);
         // Starts in state 3, the rise to y 0, though the comment lists only 0 to 2.
-        var road = 3; // 0 = left, 1 = right, 2 = up
+        var direction = 3; // 0 = left, 1 = right, 2 = up
         var preUpZ = 8.5f; // First Up;
 
         while (currentPosition.z < 15.30f)
         {
-            switch (road)
+            switch (direction)
             {
                 case 0:
                     currentPosition = new Vector3(currentPosition.x - step, currentPosition.y, currentPosition.z);
@@ -389,7 +389,7 @@ public class Road : MonoBehaviour
                             new Vector3(currentPosition.x - curveSize, currentPosition.y,
                                 currentPosition.z + curveSize));
                         currentPosition = tracks[tracks.Count - 1];
-                        road = 2;
+                        direction = 2;
                     }
                     else
                     {
@@ -406,7 +406,7 @@ public class Road : MonoBehaviour
                             new Vector3(currentPosition.x + curveSize, currentPosition.y,
                                 currentPosition.z + curveSize));
                         currentPosition = tracks[tracks.Count - 1];
-                        road = 2;
+                        direction = 2;
                     }
                     else
                     {
@@ -425,7 +425,7 @@ public class Road : MonoBehaviour
                         // alternate.
                         if (currentPosition.x > 10)
                         {
-                            road = 0;
+                            direction = 0;
                             DrawCurve(currentPosition,
                                 new Vector3(currentPosition.x, currentPosition.y, currentPosition.z + curveSize),
                                 new Vector3(currentPosition.x - curveSize, currentPosition.y,
@@ -434,7 +434,7 @@ public class Road : MonoBehaviour
                         }
                         else
                         {
-                            road = 1;
+                            direction = 1;
                             DrawCurve(currentPosition,
                                 new Vector3(currentPosition.x, currentPosition.y, currentPosition.z + curveSize),
                                 new Vector3(currentPosition.x + curveSize, currentPosition.y,
@@ -453,7 +453,7 @@ public class Road : MonoBehaviour
                     if (currentPosition.y >= 0)
                     {
                         currentPosition = new Vector3(currentPosition.x, 0, currentPosition.z);
-                        road = 0;
+                        direction = 0;
                     }
 
                     tracks.Add(currentPosition);
